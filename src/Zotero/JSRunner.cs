@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Linq;
-using Quicker.Public;
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
