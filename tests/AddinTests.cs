@@ -119,5 +119,35 @@ namespace ZoteroAddin.Tests
             new Addin(doc, 0, true).ConvertInCitationText(false, true);
             Assert.Equal("（Smith et al.， 2018）", english.Result.Text);
         }
+
+        [Fact]
+        public void AddEditCitationInsertsSelectedZoteroItems()
+        {
+            var doc = new Application().ActiveDocument;
+            CoreAPI.OpenItemByURI("http://zotero.org/users/local/aBcD1234/items/H3N8P4TZ");
+
+            new Addin(doc, 0, true).AddEditCitation();
+
+            Field field = doc.Fields.Cast<Field>().Single();
+            Assert.StartsWith("ADDIN ZOTERO_ITEM CSL_CITATION {", field.Code.Text.Trim());
+            var citation = JObject.Parse(field.Code.Text.Substring(field.Code.Text.IndexOf('{')));
+            Assert.Equal("http://zotero.org/users/local/aBcD1234/items/H3N8P4TZ", (string)citation["citationItems"][0]["uris"][0]);
+            Assert.Null(citation["properties"]["custom"]);
+            Assert.InRange(doc.Application.Selection.Start, field.Code.Start - 1, field.Result.End);
+            Assert.Equal(new[] { "ZoteroAddEditCitation" }, doc.Application.MacrosRun);
+        }
+
+        [Fact]
+        public void AddEditCitationWithNothingSelectedThrowsAndInsertsNothing()
+        {
+            var doc = new Application().ActiveDocument;
+            CoreAPI.OpenItemByURI("http://zotero.org/users/local/aBcD1234/items/NOTTHERE");
+
+            var ex = Assert.Throws<Exception>(() => new Addin(doc, 0, true).AddEditCitation());
+
+            Assert.Contains("Zotero", ex.Message);
+            Assert.Equal(0, doc.Fields.Count);
+            Assert.Empty(doc.Application.MacrosRun);
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace ZoteroAddin.Zotero
         /// </summary>
         public static JToken RunJsCode(string jsCode, string password = "YOUR_DEBUG_BRIDGE_PASSWORD")
         {
-            return JToken.Parse(RunJsCodeAsync(jsCode, password).Result);
+            return JToken.Parse(RunJsCodeAsync(jsCode, password).GetAwaiter().GetResult());
         }
 
         private static async Task<string> RunJsCodeAsync(string jsCode, string password = "YOUR_DEBUG_BRIDGE_PASSWORD")
