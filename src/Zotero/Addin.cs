@@ -161,10 +161,11 @@ namespace ZoteroAddin.Zotero
 
                 field.Result.Text = converted;
                 string code = field.Code.Text;
-                JObject json = JObject.Parse(CitationJson(code));
+                string oldJson = CitationJson(code);
+                JObject json = JObject.Parse(oldJson);
                 json["properties"]["custom"] = converted;
                 json["properties"]["plainCitation"] = converted;
-                field.Code.Text = code.Replace(CitationJson(code), json.ToString(Formatting.None));
+                field.Code.Text = code.Replace(oldJson, json.ToString(Formatting.None));
                 if (_autoColor)
                 {
                     field.Result.Font.Color = WdColor.wdColorBlue;

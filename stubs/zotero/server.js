@@ -22,10 +22,11 @@ for (const data of library.items) {
   items.set(item.id, item);
 }
 
+const itemsURI = library.libraryURI + '/items/';
+
 function itemByURI(uri) {
-  const prefix = library.libraryURI + '/items/';
-  if (!uri.startsWith(prefix)) return false;
-  const key = uri.slice(prefix.length);
+  if (!uri.startsWith(itemsURI)) return false;
+  const key = uri.slice(itemsURI.length);
   return [...items.values()].find(item => item.key === key) || false;
 }
 
@@ -46,8 +47,8 @@ const Zotero = {
   version: library.version,
   getActiveZoteroPane: () => pane,
   URI: {
-    getItemURI: item => library.libraryURI + '/items/' + item.key,
-    getURIItemID: uri => (itemByURI(uri) ? itemByURI(uri).id : false),
+    getItemURI: item => itemsURI + item.key,
+    getURIItemID: uri => (itemByURI(uri) || { id: false }).id,
     getURIItem: async uri => itemByURI(uri),
   },
   Reader: {
