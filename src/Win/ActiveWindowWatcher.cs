@@ -15,6 +15,7 @@ namespace ZoteroAddin.Win
         private int                 processId;
         private int                 threadId;
         private Process             process;
+        private IntPtr              hWnd;
 
         private delegate void WinEventDelegate(
             IntPtr hWinEventHook, uint eventType,
@@ -48,6 +49,12 @@ namespace ZoteroAddin.Win
         [DllImport("user32.dll")]
         static extern IntPtr GetForegroundWindow();
 
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        static extern int GetWindowText(IntPtr hWnd, System.Text.StringBuilder lpString, int nMaxCount);
+
+        [DllImport("user32.dll")]
+        static extern int GetWindowTextLength(IntPtr hWnd);
+
         [DllImport("user32.dll")]
         public static extern int GetWindowThreadProcessId (
             IntPtr hWnd, out int ProcessId);
@@ -75,7 +82,7 @@ namespace ZoteroAddin.Win
             processId = 0;
             threadId = 0;
 
-            IntPtr hWnd = IntPtr.Zero;
+            hWnd = IntPtr.Zero;
 
 
             // get id and title of the window
@@ -84,7 +91,8 @@ namespace ZoteroAddin.Win
             // parameter.
             threadId = GetWindowThreadProcessId(hWnd, out processId);
 
-            // get the running process by id
+            // get the running process by id; the one it replaces is released
+            process?.Dispose();
             process = System.Diagnostics.Process.GetProcessById(processId);
 
             // Process information is refreshed even when events are suppressed, so the properties
@@ -155,7 +163,13 @@ namespace ZoteroAddin.Win
         public string WindowTitle
         {
             // Returns an empty string, not null, when no process has been captured yet.
-            get { return process != null ? process.MainWindowTitle : ""; }
+            get
+            {
+                if (process == null) return "";
+                var title = new System.Text.StringBuilder(GetWindowTextLength(hWnd) + 1);
+                GetWindowText(hWnd, title, title.Capacity);
+                return title.ToString();
+            }
         }
 
         
@@ -164,8 +178,13 @@ namespace ZoteroAddin.Win
         [DefaultValue(null)]
         public string ModuleName
         {
-            // Returns an empty string when no process has been captured.
-            get { return process != null ? process.MainModule . ModuleName : ""; }
+            // Returns an empty string when no process has been captured, or when its modules can't
+            // be read, as with an elevated process.
+            get
+            {
+                try { return process != null ? process.MainModule . ModuleName : ""; }
+                catch (Win32Exception) { return ""; }
+            }
         }
 
 

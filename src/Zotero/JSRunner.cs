@@ -11,6 +11,9 @@ namespace ZoteroAddin.Zotero
     /// </summary>
     public static class JSRunner
     {
+        // One client for every call, so connections are reused and none is left behind.
+        private static readonly HttpClient client = new HttpClient();
+
         /// <summary>
         /// This blocks the calling thread until the bridge answers. ConfigureAwait(false) lets the
         /// request finish without needing this thread back. The reply body must be valid JSON.
@@ -22,7 +25,6 @@ namespace ZoteroAddin.Zotero
 
         private static async Task<string> RunJsCodeAsync(string jsCode, string password = "YOUR_DEBUG_BRIDGE_PASSWORD")
         {
-            var client = new HttpClient();
             var content = new StringContent(jsCode);
             content.Headers.ContentType = new MediaTypeHeaderValue("application/javascript");
 
@@ -35,6 +37,7 @@ namespace ZoteroAddin.Zotero
 
             try
             {
+                using (request)
                 using (var response = await client.SendAsync(request).ConfigureAwait(false))
                 {
                     response.EnsureSuccessStatusCode();
