@@ -196,7 +196,7 @@ namespace ZoteroAddin
 
                 // Only the exact value 中文 counts as Chinese; every other language is treated as
                 // non-Chinese.
-                bool isChinese = Properties.Settings.Default.DocLang == "中文" ? true : false;
+                bool isChinese = Properties.Settings.Default.DocLang == "中文";
 
                 addIn.ConvertInCitationText(isChinese, Properties.Settings.Default.IsFullWidth);
             }

@@ -82,9 +82,6 @@ namespace ZoteroAddin.Win
             processId = 0;
             threadId = 0;
 
-            hWnd = IntPtr.Zero;
-
-
             // get id and title of the window
             hWnd = GetForegroundWindow();
             // The return value is the thread ID; the process ID comes back through the out

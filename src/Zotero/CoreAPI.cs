@@ -10,7 +10,7 @@ namespace ZoteroAddin.Zotero
     {
         public static void Run()
         {
-            var Version = GetZoteroVersion();
+            GetZoteroVersion();
         }
 
         public static string GetZoteroVersion()
@@ -26,16 +26,14 @@ namespace ZoteroAddin.Zotero
             string jscode = @"var Items = Zotero.getActiveZoteroPane().getSelectedItems();
 return Items.map(item => Zotero.URI.getItemURI(item));";
             // Each selected item yields one URI string. An empty selection yields an empty array.
-            var uris = JSRunner.RunJsCode(jscode).Select(x => (string)x).ToArray();
-            return uris;
+            return JSRunner.RunJsCode(jscode).Select(x => (string)x).ToArray();
         }
 
         public static JArray GetSelectedItems()
 
         {
             string jscode = "return Zotero.getActiveZoteroPane().getSelectedItems();";
-            var uris = (JArray)JSRunner.RunJsCode(jscode);
-            return uris;
+            return (JArray)JSRunner.RunJsCode(jscode);
         }
 
         public static string getBestAttachmentFilePath()

@@ -41,8 +41,7 @@ namespace ZoteroAddin.Zotero
                 using (var response = await client.SendAsync(request).ConfigureAwait(false))
                 {
                     response.EnsureSuccessStatusCode();
-                    var body = await response.Content.ReadAsStringAsync();
-                    return body;
+                    return await response.Content.ReadAsStringAsync();
                 }
             }
             catch
