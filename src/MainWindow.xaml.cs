@@ -170,13 +170,13 @@ namespace ZoteroAddin
                 {
                     ZoteroAddin.Zotero.CoreAPI.UseNewAddCitationDialog();
                     ZoteroAddin.Zotero.Addin addIn2 = new Zotero.Addin(wpsdoc, 500, Properties.Settings.Default.AutoColor);
-                    addIn2.AddEditCitation2();
+                    addIn2.AddEditCitationInDialog();
                 }
                 else if (Settings.Default.InsertMode == "Zotero 典型对话模式")
                 {
                     ZoteroAddin.Zotero.CoreAPI.UseClassicAddCitationDialog();
                     ZoteroAddin.Zotero.Addin addIn2 = new Zotero.Addin(wpsdoc, 500, Properties.Settings.Default.AutoColor);
-                    addIn2.AddEditCitation2();
+                    addIn2.AddEditCitationInDialog();
                 }
 
             }

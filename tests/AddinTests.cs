@@ -24,7 +24,7 @@ namespace ZoteroAddin.Tests
         }
 
         [Theory]
-        [InlineData("AddEditCitation2", "ZoteroAddEditCitation")]
+        [InlineData("AddEditCitationInDialog", "ZoteroAddEditCitation")]
         [InlineData("EditCitation", "ZoteroEditCitation")]
         [InlineData("AddBibliography", "ZoteroAddEditBibliography")]
         [InlineData("Refresh", "ZoteroRefresh")]

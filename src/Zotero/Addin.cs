@@ -38,7 +38,7 @@ namespace ZoteroAddin.Zotero
         /// <summary>
         /// Zotero opens whichever citation dialog its preference selects.
         /// </summary>
-        public void AddEditCitation2()
+        public void AddEditCitationInDialog()
         {
             RunCommand("ZoteroAddEditCitation");
         }
